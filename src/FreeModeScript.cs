@@ -1,9 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using ExitGames.Client.Photon;
-using ConsoliStandardAssets.CrossPlatformInput;
-using CnControls;
 
 public class FreeModeScript : MonoBehaviour {
 

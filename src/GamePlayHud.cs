@@ -1,9 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using ExitGames.Client.Photon;
-using ConsoliStandardAssets.CrossPlatformInput;
-using CnControls;
 using UnityEngine.UI;
 
 public class GamePlayHud : MonoBehaviour {
@@ -259,6 +256,7 @@ public class GamePlayHud : MonoBehaviour {
 			rateUs.SetActive (true);
 		}
 		LevelComplete.SetActive (true);
+		ShowLevelUp ();
 		// Only finishing the highest unlocked level unlocks the next one; replaying an earlier
 		// level leaves progress unchanged.
 		if (Constant.currentLevel == SelectedLevel )

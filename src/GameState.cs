@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using ConsoliStandardAssets.CrossPlatformInput;
 
 public class GameState : MonoBehaviour {
 

@@ -14,8 +14,8 @@ public class LevelButtonController : MonoBehaviour {
     public int level=1;
 
     public MainMenuScript menu;
-    // Use this for initialization
-    void Start () {
+    // Runs each time its level list is shown
+    void OnEnable () {
         refreshLevel();
 
     }

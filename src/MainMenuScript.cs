@@ -64,7 +64,12 @@ public class MainMenuScript : MonoBehaviour,IGSSInAppPurchases
         {
             RemoveAds.GetComponent<Button>().interactable = false;
         }
-        
+
+        Constant.CurrentXP = PlayerPrefs.GetFloat(Constant.XP);                 //Player panel from the save
+        Constant.MaxXp = PlayerPrefs.GetFloat(Constant.MaxXP);
+        Constant.Playerlevel = PlayerPrefs.GetInt(Constant.PlayerLevel);
+        UpdatHud();
+        UpdateCoins();
     }
 
     void UpdateCoins()
