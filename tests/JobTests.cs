@@ -191,7 +191,7 @@ public class JobTests : Run
 		Assert.True(Shown("LevelComplete") && !Shown("RateUsDialog") && !Shown("LevelUpDialog"));
 		Assert.Equal(2, PlayerPrefs.GetInt(Constant.level));
 		Do("press Next", "wait 1.5");
-		Assert.True(Shown("Episodes") && !Shown("PlayPanel"));
+		Assert.True(Shown("Episodes") && !Shown("PlayPanel") && !Shown("Car2") && Get<Animator>("MenuAnimation").enabled);
 	}
 
 	[Fact]
