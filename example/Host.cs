@@ -3,6 +3,7 @@
 using System;
 using System.Globalization;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -25,7 +26,7 @@ public static class Host
 		var a = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
 		if (a.Length == 0) return;
 		var target = a.Length > 1 ? Find(a[1]) : null;
-		if (a[0] is "press" or "hit" or "send" && target == null)
+		if (a[0] is "press" or "hit" or "send" or "set" && target == null)
 		{
 			Console.WriteLine("no object " + (a.Length > 1 ? a[1] : ""));
 			return;
@@ -54,11 +55,16 @@ public static class Host
 				target.SendMessage(a[2], a.Length > 3 ? Number(a[3]) : (object)null);
 				Console.WriteLine("sent " + a[2] + " to " + a[1]);
 				break;
+			case "set":
+				foreach (var script in target.GetComponents<MonoBehaviour>())
+					if (script.GetType().GetField(a[2]) is FieldInfo field) field.SetValue(script, Convert.ChangeType(Number(a[3]), field.FieldType));
+				Console.WriteLine("set " + a[2] + " of " + a[1] + " to " + a[3]);
+				break;
 			case "show":
 				Show();
 				break;
 			default:
-				Console.WriteLine("commands: press NAME, key escape, wait SECONDS, hit A B SPEED, send NAME METHOD [NUMBER], show");
+				Console.WriteLine("commands: press NAME, key escape, wait SECONDS, hit A B SPEED, send NAME METHOD [NUMBER], set NAME FIELD NUMBER, show");
 				break;
 		}
 	}

@@ -210,8 +210,8 @@ namespace UnityEngine
 			nextFrame.Clear();
 			loading = null;
 			keyPressed = null;
+			doomed.Clear();
 			Time.timeScale = 1;
-			RenderSettings.skybox = null;
 			Load(scene);
 		}
 
@@ -295,6 +295,7 @@ namespace UnityEngine
 			loading = null;
 			foreach (var g in all.Where(g => g.parent == null && !g.keep).ToArray()) Kill(g);
 			Application.loadedLevelName = scene;
+			RenderSettings.skybox = null;
 			int first = all.Count;
 			building = true;
 			try { scenes[scene](); }

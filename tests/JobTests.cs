@@ -272,8 +272,7 @@ public class JobTests : Run
 		Assert.Equal(new Vector3(1, 0, 0), body.vertices[0]);
 		Assert.Equal(new Vector3(0, 0, -1), enemy.Wheel.GetComponent<MeshFilter>().mesh.vertices[5]);
 		Assert.Equal(new Vector3(0, 0, -1), enemy.HealthBar.GetComponent<MeshFilter>().mesh.vertices[5]);
-		Get<EnemyDamage>("Enemy1").repairNow = true;
-		Do("wait 5");
+		Do("set Enemy1 repairNow 1", "wait 5");
 		Assert.InRange(body.vertices[5].z, -1.01f, -0.99f);
 	}
 
