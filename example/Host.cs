@@ -17,7 +17,7 @@ public static class Host
 	}
 
 	// The active object of that name, else a hidden one.
-	static GameObject Find(string name) => Engine.Objects.Where(g => g.name == name).OrderBy(g => !g.activeInHierarchy).FirstOrDefault();
+	public static GameObject Find(string name) => Engine.Objects.Where(g => g.name == name).OrderBy(g => !g.activeInHierarchy).FirstOrDefault();
 
 	static float Number(string s) => float.Parse(s, CultureInfo.InvariantCulture);
 

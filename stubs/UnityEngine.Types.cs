@@ -105,7 +105,7 @@ namespace UnityEngine
 
 		public static void SetInt(string key, int value) => Set(key, value);
 		public static void SetFloat(string key, float value) => Set(key, value);
-		public static int GetInt(string key, int defaultValue = 0) => Prefs.TryGetValue(key, out var v) ? (int)float.Parse(v, CultureInfo.InvariantCulture) : defaultValue;
+		public static int GetInt(string key, int defaultValue = 0) => Prefs.TryGetValue(key, out var v) ? int.Parse(v, CultureInfo.InvariantCulture) : defaultValue;
 		public static float GetFloat(string key) => Prefs.TryGetValue(key, out var v) ? float.Parse(v, CultureInfo.InvariantCulture) : 0;
 
 		public static void DeleteAll()

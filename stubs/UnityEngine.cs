@@ -197,7 +197,7 @@ namespace UnityEngine
 			public int frame;
 		}
 
-		public static IEnumerable<GameObject> Objects => all.Where(g => !g.destroyed).ToArray();
+		public static IEnumerable<GameObject> Objects => all.ToArray();
 		internal static IEnumerable<GameObject> Live => all.Where(g => g.activeInHierarchy).ToArray();
 
 		public static void Register(string scene, Action build) => scenes[scene] = build;
@@ -256,7 +256,7 @@ namespace UnityEngine
 			foreach (var r in routines.ToArray())
 			{
 				if (!r.owner.gameObject.activeInHierarchy) routines.Remove(r);
-				else if (routines.Contains(r) && r.frame < frame && time >= r.until - 1e-4f) Resume(r);
+				else if (r.frame < frame && time >= r.until - 1e-4f) Resume(r);
 			}
 			Each(b => { if (b.started) b.Send("LateUpdate"); });
 			keyDown = null;

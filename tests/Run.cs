@@ -42,7 +42,7 @@ public abstract class Run
 		return text;
 	}
 
-	protected static GameObject Obj(string name) => Engine.Objects.Where(g => g.name == name).OrderBy(g => !g.activeInHierarchy).First();
+	protected static GameObject Obj(string name) => Host.Find(name);
 	protected static bool Shown(string name) => Engine.Objects.Any(g => g.name == name && g.activeInHierarchy);
 	protected static T Get<T>(string name) => Obj(name).GetComponent<T>();
 	protected static string Text(string name) => Get<UnityEngine.UI.Text>(name).text;
