@@ -171,10 +171,9 @@ public class GamePlayHud : MonoBehaviour {
 	{
 		localscore = localscore + score;
 		CUrrentScore.text = (localscore).ToString ();
-		// The stored best rises by the same step once the run passes it. With steps of 1, a stored
-		// 5 becomes 6 as the run goes from 5 to 6.
+		// Once the run passes the stored best, the run's score is the new best.
 		if (localscore > PlayerPrefs.GetInt (Constant.HighScore)) {
-			PlayerPrefs.SetInt (Constant.HighScore, PlayerPrefs.GetInt (Constant.HighScore) + score);
+			PlayerPrefs.SetInt (Constant.HighScore, localscore);
 			HighScore.text = PlayerPrefs.GetInt (Constant.HighScore).ToString ();
 		
 		}
@@ -346,6 +345,7 @@ public class GamePlayHud : MonoBehaviour {
 		// zero.
 		Time.timeScale = 0.0001f;
 		PauseDialog.SetActive (true);
+		isClosePauseDialog = true;
 	}
 
 	public void OnResumePressed()
@@ -359,6 +359,7 @@ public class GamePlayHud : MonoBehaviour {
 
 		Time.timeScale = 1.0f;
 		PauseDialog.SetActive (false);
+		isClosePauseDialog = false;
 	}
 
 	public void OnBackPressed()

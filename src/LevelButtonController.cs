@@ -72,6 +72,14 @@ public class LevelButtonController : MonoBehaviour {
         {
             Constant.Selected_Level = level;
         }
+        if (IsMediumLevel)
+        {
+            Constant.Selected_Level = level + 10;
+        }
+        if (IsHighLevel)
+        {
+            Constant.Selected_Level = level + 20;
+        }
 
         menu.loadGameplayScene();                                   //Loading Gameplay and Current level
     }

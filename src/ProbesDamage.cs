@@ -29,6 +29,7 @@ public class ProbesDamage : MonoBehaviour {
             if (this.gameObject.tag == "Drum")
             {
                Explosion.SetActive(true);
+               StartCoroutine(HideGameObject());
             }
 
             StartCoroutine(CollisionEnable());

@@ -97,6 +97,10 @@ public class JobTests : Run
 		Assert.Equal((1, Constant.LoadingScreen), (Constant.Selected_Level, Application.loadedLevelName));
 		Do("wait 1.5");
 		Assert.Equal(Constant.GameplayScreen, Application.loadedLevelName);
+		PlayerPrefs.SetInt(Constant.level, 11);
+		Boot();
+		Do("set Level11 IsSmallLevel 0", "set Level11 IsMediumLevel 1", "set Level11 level 1", "press Play", "press Episode3", "press Level11");
+		Assert.Equal(11, Constant.Selected_Level);
 	}
 
 	[Fact]
