@@ -170,7 +170,7 @@ public class GamePlayHud : MonoBehaviour {
 	public void UpdateScore(int score)
 	{
 		localscore = localscore + score;
-		CUrrentScore.text = (localscore).ToString ();
+		CUrrentScore.text = localscore.ToString ();
 		// Once the run passes the stored best, the run's score is the new best.
 		if (localscore > PlayerPrefs.GetInt (Constant.HighScore)) {
 			PlayerPrefs.SetInt (Constant.HighScore, localscore);
@@ -196,7 +196,7 @@ public class GamePlayHud : MonoBehaviour {
 
 	public void UpdateHeealth(float health)
 	{
-		HealthBar.gameObject.GetComponent<Image>().fillAmount = health;
+		HealthBar.GetComponent<Image>().fillAmount = health;
 	}
 
 	/// <summary>

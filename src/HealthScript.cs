@@ -26,7 +26,7 @@ public class HealthScript : MonoBehaviour {
 		if (Application.loadedLevelName == Constant.GameplayScreen) {
 			// Menu is only looked up in the gameplay scene. Calls to it outside the scene checks,
 			// for score, revive and UpdateHealth, need it to be set.
-			Menu = (Object.FindObjectOfType (typeof(GamePlayHud)) as GamePlayHud).GetComponent<GamePlayHud> ();
+			Menu = Object.FindObjectOfType (typeof(GamePlayHud)) as GamePlayHud;
 		}
 	}
 	
@@ -44,7 +44,7 @@ public class HealthScript : MonoBehaviour {
 
 			pos = HealthBar.transform.localScale;
 			// Scales the bar on z by the health fraction, e.g. 30 of 120 gives 0.25.
-			pos.z = (currentHealth / startingHealth);
+			pos.z = currentHealth / startingHealth;
 			HealthBar.transform.localScale = pos;
 			// Death happens only below zero. The enabled check counts the kill once, because the
 			// script is disabled right after but Damage can still be called.
@@ -71,7 +71,7 @@ public class HealthScript : MonoBehaviour {
 		if(this.gameObject.tag == "Player")
 		{
 			if (Application.loadedLevelName == Constant.GameplayScreen) {
-				Menu.UpdateHeealth ((currentHealth / startingHealth));
+				Menu.UpdateHeealth (currentHealth / startingHealth);
 			}
 			if (currentHealth < 0) {
 				if (Application.loadedLevelName == Constant.GameplayScreen) {
@@ -123,7 +123,7 @@ public class HealthScript : MonoBehaviour {
 	{
 		// Revives the car at half health, upright and lifted 3 units.
 		currentHealth = startingHealth/2;
-		Menu.UpdateHeealth ((currentHealth / startingHealth));
+		Menu.UpdateHeealth (currentHealth / startingHealth);
 		NotDestroyedObjects.SetActive (true);
 		destroyedObjects.SetActive (false);
 		SmokeParticle.SetActive (false);
@@ -138,7 +138,7 @@ public class HealthScript : MonoBehaviour {
 		if (currentHealth >=startingHealth) {
 			currentHealth = startingHealth;
 		}
-		Menu.UpdateHeealth ((currentHealth / startingHealth));
+		Menu.UpdateHeealth (currentHealth / startingHealth);
 	}
 
 }

@@ -74,7 +74,7 @@ public class MainMenuScript : MonoBehaviour,IGSSInAppPurchases
 
     void UpdateCoins()
     {
-        PlayerCoins.text = ((PlayerPrefs.GetInt(Constant.PlayerCoins)).ToString());
+        PlayerCoins.text = PlayerPrefs.GetInt(Constant.PlayerCoins).ToString();
     }
 
     void showAds() {
@@ -405,7 +405,7 @@ public class MainMenuScript : MonoBehaviour,IGSSInAppPurchases
     public void buyItem(string inappID) {
         SoundManager.GetComponent<SoundManager>().PlaySound(0);
         ConsoliGSSUtills.logScreen("InApp:Selected:"+inappID);
-        GSSInAppPurchases.PurchaseItem((Constant.Package_Name + "." + inappID), this);
+        GSSInAppPurchases.PurchaseItem(Constant.Package_Name + "." + inappID, this);
     }
 
     public void PurchaseFailed(string sku) {

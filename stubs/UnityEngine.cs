@@ -39,7 +39,6 @@ namespace UnityEngine
 			Engine.all.Add(this);
 		}
 
-		public GameObject gameObject => this;
 		public bool activeSelf => self;
 		public bool activeInHierarchy => self && !destroyed && (parent == null || parent.activeInHierarchy);
 
