@@ -40,7 +40,7 @@ public class GameState : MonoBehaviour {
 	IEnumerator LoadMenuScene()
 	{
 		yield return new WaitForSeconds(0.1f);
-		Application.LoadLevel ("MainMenu");
+		Application.LoadLevel (Constant.HomeScreen);
 	}
 	
 

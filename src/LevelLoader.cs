@@ -8,7 +8,7 @@ public class LevelLoader : MonoBehaviour {
 
     void Awake()
     {
-        Instantiate(levelsArray[Constant.Selected_Level-1], new Vector3(0f,0f,0f), Quaternion.identity);
+        Instantiate(levelsArray[Constant.Selected_Level-1], Vector3.zero, Quaternion.identity);
     }
     // Use this for initialization
     void Start () {

@@ -2,9 +2,9 @@ using UnityEngine;
 
 public class SmoothFollowMainMenu : MonoBehaviour {
 
-    public UnityEngine.Transform[] target;
+    public Transform[] target;
 
-    public UnityEngine.Transform extraTarget;
+    public Transform extraTarget;
 
     public float localHeight;                           //to reach the height
 
