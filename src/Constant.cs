@@ -22,7 +22,7 @@ public static class Constant {
 	public static int Selected_Level;
 	public static int NumberOfLeveUnlock;
 	public static int EnemyTaskLevelBase;                   //Enemies left in the current wave
-	public static float CurrentXP, PayerCurrentXP, MaxXp;
+	public static float CurrentXP, PlayerCurrentXP, MaxXp;
 	public static int Playerlevel;
 	public static bool Isnext, IsNeXtLevelUnlock;
 	public static int LevelBaseCoins;

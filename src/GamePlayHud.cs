@@ -206,7 +206,7 @@ public class GamePlayHud : MonoBehaviour {
 	void ShowLevelUp()
 	{
 		Constant.CurrentXP = PlayerPrefs.GetFloat (Constant.XP);
-		PlayerPrefs.SetFloat (Constant.XP, Constant.PayerCurrentXP + Constant.CurrentXP);
+		PlayerPrefs.SetFloat (Constant.XP, Constant.PlayerCurrentXP + Constant.CurrentXP);
 		Constant.CurrentXP = PlayerPrefs.GetFloat (Constant.XP);
 		Constant.MaxXp = PlayerPrefs.GetFloat (Constant.MaxXP);
 		Constant.Playerlevel = PlayerPrefs.GetInt (Constant.PlayerLevel);
@@ -215,7 +215,7 @@ public class GamePlayHud : MonoBehaviour {
 			LevelupDialog.SetActive (true);
 			PlayerLevel.text = Constant.Playerlevel.ToString ();
 			Constant.CurrentXP = 0;
-			Constant.PayerCurrentXP = 0;
+			Constant.PlayerCurrentXP = 0;
 			Constant.MaxXp = Constant.MaxXp + 150;
 			Constant.Playerlevel++;
 			PlayerLevel.text = Constant.Playerlevel.ToString ();
@@ -223,7 +223,7 @@ public class GamePlayHud : MonoBehaviour {
 			PlayerPrefs.SetFloat (Constant.XP, Constant.CurrentXP);
 			PlayerPrefs.SetInt (Constant.PlayerLevel, Constant.Playerlevel);
 		} else {
-			Constant.PayerCurrentXP = 0;
+			Constant.PlayerCurrentXP = 0;
 			LevelupDialog.SetActive (false);
 			PlayerPrefs.SetFloat (Constant.MaxXP, Constant.MaxXp);
 			PlayerPrefs.SetFloat (Constant.XP, Constant.CurrentXP);
@@ -291,7 +291,7 @@ public class GamePlayHud : MonoBehaviour {
 
 		SoundManager.GetComponent<SoundManager> ().PlaySound (0);
 
-		Constant.PayerCurrentXP = 0;
+		Constant.PlayerCurrentXP = 0;
 		Time.timeScale = 1.0f;
 		PauseDialog.SetActive (false);
 		// Restores the level captured in Awake so the loading screen reloads the same level.
@@ -309,7 +309,7 @@ public class GamePlayHud : MonoBehaviour {
 
 		SoundManager.GetComponent<SoundManager> ().PlaySound (0);
 
-		Constant.PayerCurrentXP = 0;
+		Constant.PlayerCurrentXP = 0;
 		Time.timeScale = 1.0f;
 		PauseDialog.SetActive (false);
 		Constant.CurrentScene = Constant.HomeScreen;
@@ -325,7 +325,7 @@ public class GamePlayHud : MonoBehaviour {
 
 		SoundManager.GetComponent<SoundManager> ().PlaySound (0);
 		Constant.Isnext = true;
-		Constant.PayerCurrentXP = 0;
+		Constant.PlayerCurrentXP = 0;
 		Constant.CurrentScene = Constant.HomeScreen;
 		Application.LoadLevel (Constant.LoadingScreen);
 	}

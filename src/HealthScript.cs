@@ -19,7 +19,7 @@ public class HealthScript : MonoBehaviour {
     GamePlayHud Menu;
     public GameObject  BackCameraObject;
     bool isBackCameraOn;
-	Vector3 pos;
+	Vector3 healthBarScale;
 	// Use this for initialization
 	void Start () {
 		currentHealth = startingHealth;
@@ -42,10 +42,10 @@ public class HealthScript : MonoBehaviour {
 	
 		if (this.gameObject.tag == "Enemy") {
 
-			pos = HealthBar.transform.localScale;
+			healthBarScale = HealthBar.transform.localScale;
 			// Scales the bar on z by the health fraction, e.g. 30 of 120 gives 0.25.
-			pos.z = currentHealth / startingHealth;
-			HealthBar.transform.localScale = pos;
+			healthBarScale.z = currentHealth / startingHealth;
+			HealthBar.transform.localScale = healthBarScale;
 			// Death happens only below zero. The enabled check counts the kill once, because the
 			// script is disabled right after but Damage can still be called.
 			if (currentHealth < 0 &&  this.gameObject.GetComponent<HealthScript> ().enabled) {

@@ -98,12 +98,12 @@ public class RuleTests : Run
 	public void LevelUp_AtTheThreshold_WhichRisesBy150()
 	{
 		Play(1);
-		Constant.PayerCurrentXP = 40;
+		Constant.PlayerCurrentXP = 40;
 		WinTwoWaves();
 		Assert.False(Shown("LevelUpDialog"));
 		Assert.Equal((40f, 100f), (PlayerPrefs.GetFloat(Constant.XP), PlayerPrefs.GetFloat(Constant.MaxXP)));
 		Do("press Restart", "wait 1.5", "press Go");
-		Constant.PayerCurrentXP = 60;
+		Constant.PlayerCurrentXP = 60;
 		WinTwoWaves();
 		Assert.True(Shown("LevelUpDialog"));
 		Assert.Equal("2", Text("NewPlayerLevel"));
